@@ -684,12 +684,12 @@ namespace WorkCalendar.ViewModels
                         // are days off. For example, with 2 working days in a 4-day cycle,
                         // differences 0 and 1 give work and 2 and 3 give off. A zero-length cycle
                         // leaves the day unmarked.
-                        day.DayState = workSchemeData.SchemeDaysCount == 0 ? WorkDayState.Nun : (diffrenceInDays < workSchemeData.WorkingDaysCount) ? WorkDayState.WorkDay : WorkDayState.DayOff;
-                        // In the DayNight48 scheme, the first work day of a cycle is a half day
-                        // and the following work days are long days.
+                        day.DayState = workSchemeData.SchemeDaysCount == 0 ? WorkDayState.Nun : (diffrenceInDays < workSchemeData.WorkingDaysCount) ? WorkDayState.WorkDay : WorkDayState.OutputDay;
+                        // In the DayNight48 scheme, the first work day of a cycle is a day shift
+                        // and the following work day is a night shift.
                         if (workScheme == WorkScheme.DayNight48 && day.DayState == WorkDayState.WorkDay)
                         {
-                            day.WorkDayType = diffrenceInDays == 0 ? WorkDayType.HalfDay : WorkDayType.LongDay;
+                            day.WorkDayType = diffrenceInDays == 0 ? WorkDayType.Day : WorkDayType.Night;
                         }
                         else
                         {

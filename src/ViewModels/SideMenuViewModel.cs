@@ -126,5 +126,15 @@ namespace WorkCalendar.ViewModels
 
             DataStore.Instance.SaveItem(item);
         }
+
+        /// <summary>
+        /// Reloads CalendarItems from the store; setting null first makes the list redraw even
+        /// when the items are the same.
+        /// </summary>
+        public void UpdateDataSource()
+        {
+            CalendarItems = null;
+            CalendarItems = new ObservableCollection<CalendarItem>(DataStore.Instance.GetItems<CalendarItem>());
+        }
     }
 }
