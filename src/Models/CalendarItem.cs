@@ -1,25 +1,19 @@
 using System.Text.Json.Serialization;
-using CommunityToolkit.Mvvm.ComponentModel;
 using WorkCalendar.Services;
 
 namespace WorkCalendar.Models;
 
 /// <summary>
-/// A user's calendar: a rotation counted from its first day, BaseDay/BaseMonth/BaseYear.
+/// A user's calendar: a rotation counted from its first day, BaseDay/BaseMonth/BaseYear. It
+/// raises no change: a list shows a new value when it is reloaded from the store.
 /// </summary>
-public class CalendarItem : ObservableObject, IDataItem
+public class CalendarItem : IDataItem
 {
-    private bool _isSelected;
-
     public int Id { get; set; }
 
     public string Title { get; set; }
 
-    public bool IsSelected
-    {
-        get => _isSelected;
-        set => SetProperty(ref _isSelected, value);
-    }
+    public bool IsSelected { get; set; }
 
     public int BaseDay { get; set; }
 

@@ -55,6 +55,9 @@ namespace WorkCalendar.ViewModels
                 SettingsModel.DayOffColor = "#ffbf360c";
                 DataStore.Instance.SaveItem(SettingsModel);
             }
+            // The calendars are loaded before the grid is built, so that it shows their days.
+            CalendarItems = new ObservableCollection<CalendarItem>(DataStore.Instance.GetItems<CalendarItem>());
+            SetCalendarsItems();
             // This must stay after SettingsModel is assigned, because building the grid reaches
             // UpdateUIModels, which reads SettingsModel.CustomWorkingDays and CustomRestDays.
             TodayCommand?.Execute(null);

@@ -29,7 +29,6 @@ public partial class CalendarPage : ContentPage
 	private async Task GenerateCalendarUI()
 	{
 		await ViewModel.Initialize();
-		ViewModel.UpdateCalendars();
 
 		// The Scheduler is built off the main thread, but adding it to the grid must happen on it.
 		await Task.Run(async () =>

@@ -100,6 +100,13 @@ public partial class SideMenuPage : PopupPage
 
         var view = sender as CheckBox;
         var context = view.BindingContext as CalendarItem;
+        // A reload clears the old rows' calendars, which unchecks their boxes: such a box stands
+        // for no calendar any more.
+        if (context == null)
+        {
+            return;
+        }
+
         if (settings.SingleSelect)
         {
             // Unchecking the last selected calendar is undone by re-checking it, so at least one

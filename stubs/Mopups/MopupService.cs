@@ -19,7 +19,11 @@ public class MopupService
         _popupStack.Add(page);
         page.SendAppearing();
         await Task.Delay((int)(page.Animation?.DurationIn ?? 0));
-        page.SendAppearingAnimationEnd();
+        // A popup closed while it was still moving in never ends that animation.
+        if (_popupStack.Contains(page))
+        {
+            page.SendAppearingAnimationEnd();
+        }
     }
 
     public async Task PopAsync()
