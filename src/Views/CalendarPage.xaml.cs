@@ -21,9 +21,12 @@ public partial class CalendarPage : ContentPage
 		base.OnAppearing();
 
 		// Set-up runs only once; until _isSetUp is set after the await, a second appearing can
-		// start another build.
+		// start another build. A later appearing, such as the return from Settings, redraws the
+		// month from the store.
 		if (!_isSetUp)
 			GenerateCalendarUI().ConfigureAwait(false);
+		else
+			ViewModel.UpdateCalendars();
 	}
 
 	private async Task GenerateCalendarUI()

@@ -4,6 +4,7 @@ using System.Reflection;
 using HarmonyLib;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
+using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Hosting;
 using Mopups.Services;
@@ -18,7 +19,7 @@ public static class Handset
     private static bool _started;
 
     /// <summary>
-    /// Gives MAUI the main thread and Essentials their answers; a second call does nothing.
+    /// Gives MAUI the main thread and the phone's answers; a second call does nothing.
     /// </summary>
     public static void Start()
     {
@@ -29,6 +30,7 @@ public static class Handset
 
         _started = true;
         DispatcherProvider.SetCurrent(_mainLoop);
+        DependencyService.Register<IFontNamedSizeService, FontSizes>();
         new Harmony(nameof(Handset)).Patch(
             AccessTools.Method(typeof(Permissions.BasePlatformPermission), nameof(Permissions.BasePlatformPermission.CheckStatusAsync)),
             prefix: new HarmonyMethod(typeof(PermissionAnswer), nameof(PermissionAnswer.Granted)));
@@ -68,6 +70,18 @@ public static class Handset
             _sendTapped.Invoke(recognizer, [view, null]);
         }
     }
+
+    /// <summary>
+    /// The views the phone draws for the items of a list, each made from its template and bound
+    /// to its item.
+    /// </summary>
+    public static List<View> ItemViews(ItemsView list) => list.ItemsSource.Cast<object>().Select(item =>
+    {
+        var view = (View)list.ItemTemplate.CreateContent();
+        view.BindingContext = item;
+        view.Parent = list;
+        return view;
+    }).ToList();
 
     /// <summary>
     /// A tap outside the top popup's content.
