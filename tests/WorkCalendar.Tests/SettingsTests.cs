@@ -34,7 +34,7 @@ public class SettingsTests
     {
         var settings = await OpenSettings(page);
         var dialog = await OpenColors(settings, 1);
-        Assert.True(dialog.Colors.Single(color => color.Disabled).Color.ToArgbHex(true) == "#FFBF360C");
+        Assert.Equal("#FFBF360C", dialog.Colors.Single(color => color.Disabled).Color.ToArgbHex(true));
         Handset.Tap(Swatch(dialog, "#ffbf360c"));
         Assert.Equal("#FF827717", dialog.Colors.Single(color => color.IsSelected).Color.ToArgbHex(true));
 
