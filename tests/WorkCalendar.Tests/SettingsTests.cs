@@ -91,14 +91,14 @@ public class SettingsTests
         stored.CustomRestDays = 2;
         DataStore.Instance.SaveItem(stored);
         var settings = await OpenSettings(page);
-        Views<ImageButton>(settings).Single(button => ((FileImageSource)button.Source).File == "pencil.png").SendClicked();
+        ImageButton(settings, "pencil.png").SendClicked();
         var scheme = await Popup<CreateShemePage>();
         Views<EntryColored>(scheme).First().Text = "0";
         Assert.False(Button(scheme, Strings.Save).IsEnabled);
         Button(scheme, Strings.Cancel).SendClicked();
         await Closed(scheme);
 
-        Views<ImageButton>(settings).Single(button => ((FileImageSource)button.Source).File == "delete.png").SendClicked();
+        ImageButton(settings, "delete.png").SendClicked();
 
         Assert.False(ViewModel(settings).CustomSchemeVisible);
         Assert.False(DataStore.Instance.GetItems<SettingsModel>()[0].HasCustomWorkSheme);
@@ -108,7 +108,7 @@ public class SettingsTests
     public void Share_hands_the_store_link_to_the_share_sheet() => Run(async page =>
     {
         var settings = await OpenSettings(page);
-        Views<ImageButton>(settings).Single(button => ((FileImageSource)button.Source).File == "share.png").SendClicked();
+        ImageButton(settings, "share.png").SendClicked();
         await AppStart.Until(() => ShareSheet.LastShared != null);
 
         Assert.Equal(Strings.ShareLink, ShareSheet.LastShared.Title);
@@ -120,7 +120,7 @@ public class SettingsTests
     {
         var settings = await OpenSettings(page);
         var requests = CrossStoreReview.Current.RequestCount;
-        Views<ImageButton>(settings).Single(button => ((FileImageSource)button.Source).File == "star.png").SendClicked();
+        ImageButton(settings, "star.png").SendClicked();
 
         await AppStart.Until(() => CrossStoreReview.Current.RequestCount == requests + 1);
     });

@@ -160,5 +160,5 @@ public class SideMenuTests
         Rows(menu).Single(row => ((CalendarItem)row.BindingContext).Title == title);
 
     private static ImageButton RowButton(SideMenuPage menu, string title, string image) =>
-        Views<ImageButton>(Row(menu, title).Parent).Single(button => ((FileImageSource)button.Source).File == image);
+        ImageButton(Row(menu, title).Parent, image);
 }

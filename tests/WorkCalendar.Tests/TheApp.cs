@@ -82,4 +82,7 @@ static class TheApp
     public static IEnumerable<T> Views<T>(Element element) => element.GetVisualTreeDescendants().OfType<T>();
 
     public static Button Button(Element element, string text) => Views<Button>(element).Single(button => button.Text == text);
+
+    public static ImageButton ImageButton(Element element, string image) =>
+        Views<ImageButton>(element).Single(button => ((FileImageSource)button.Source).File == image);
 }
