@@ -312,7 +312,9 @@ namespace WorkCalendar.ViewModels
         {
             Analytics.TrackEvent(nameof(DoTodayCommandAsync));
 
-            await Task.Run(() =>
+            // The grid is rebuilt on the main thread because the week collections are bound to the
+            // UI.
+            await MainThread.InvokeOnMainThreadAsync(() =>
             {
                 var date = DateTime.Today;
                 CurrentYear = date.Year;
@@ -433,8 +435,8 @@ namespace WorkCalendar.ViewModels
                 CalendarItems = null;
                 CalendarItems = new ObservableCollection<CalendarItem>(DataStore.Instance.GetItems<CalendarItem>());
 
-                // The primary becomes the first item in the store after the save.
-                PrimaryCalendarItem = CalendarItems.FirstOrDefault();
+                // The new calendar becomes the primary.
+                PrimaryCalendarItem = result;
                 DataStore.Instance.SaveItem(PrimaryCalendarItem);
                 
                 UpdateUIModels();

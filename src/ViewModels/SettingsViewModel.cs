@@ -110,16 +110,18 @@ namespace WorkCalendar.ViewModels
 
             DataStore.Instance.SaveItem(SettingsModel);
 
-            // When switching to single selection, trim extra selected calendars. Only the last one
-            // is cleared, so with three selected, two remain selected.
+            // When switching to single selection, trim extra selected calendars: every one after
+            // the first is cleared, so only the first stays selected.
             if (SettingsModel.SingleSelect)
             {
                 var items = CalendarItems.Where(item => item.IsSelected);
                 if (items.Count() > 1)
                 {
-                    var item = items.Last();
-                    item.IsSelected = false;
-                    DataStore.Instance.SaveItem(item);
+                    foreach (var item in items.Skip(1).ToList())
+                    {
+                        item.IsSelected = false;
+                        DataStore.Instance.SaveItem(item);
+                    }
                 }
             }
         }

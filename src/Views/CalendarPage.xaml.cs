@@ -20,9 +20,9 @@ public partial class CalendarPage : ContentPage
 	{
 		base.OnAppearing();
 
-		// Set-up runs only once; until _isSetUp is set after the await, a second appearing can
-		// start another build. A later appearing, such as the return from Settings, redraws the
-		// month from the store.
+		// Set-up runs only once: _isSetUp is set before its first await, so a second appearing
+		// cannot start another build. A later appearing, such as the return from Settings, redraws
+		// the month from the store.
 		if (!_isSetUp)
 			GenerateCalendarUI().ConfigureAwait(false);
 		else
@@ -31,6 +31,7 @@ public partial class CalendarPage : ContentPage
 
 	private async Task GenerateCalendarUI()
 	{
+		_isSetUp = true;
 		await ViewModel.Initialize();
 
 		// The Scheduler is built off the main thread, but adding it to the grid must happen on it.
@@ -55,7 +56,6 @@ public partial class CalendarPage : ContentPage
 			});
 		});
 
-		_isSetUp = true;
 		ViewModel.IsLoading = false;
 	}
 

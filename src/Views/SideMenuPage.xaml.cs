@@ -159,6 +159,7 @@ public partial class SideMenuPage : PopupPage
             var calendar = selectedCalendars.FindLast(item => item.Id != context.Id);
             calendar.IsSelected = false;
             ViewModel.SelectCalendarCommand.Execute(calendar);
+            ViewModel.SelectCalendarCommand.Execute(context);
             ViewModel.UpdateDataSource();
         }
     }

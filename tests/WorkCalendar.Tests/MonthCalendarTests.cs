@@ -63,7 +63,10 @@ public class MonthCalendarTests
         }
 
         await Moves(() => page.FindByName<ImageButton>("leftArrow").SendClicked(), -1);
+        var threads = new List<int>();
+        page.ViewModel.FirstWeek.CollectionChanged += (_, _) => threads.Add(Environment.CurrentManagedThreadId);
         await Moves(() => ((IMenuItemController)page.ToolbarItems[1]).Activate(), 1);
+        Assert.Equal([Environment.CurrentManagedThreadId], threads.Distinct());
     });
 
     [Fact]

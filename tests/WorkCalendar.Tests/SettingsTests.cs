@@ -46,15 +46,17 @@ public class SettingsTests
     });
 
     [Fact]
-    public void Single_select_saved_with_two_calendars_selected_leaves_one() => Run(async page =>
+    public void Single_select_saved_with_three_calendars_selected_leaves_the_first() => Run(async page =>
     {
         var settings = await OpenSettings(page);
         settings.FindByName<Switch>("singleSelect").IsToggled = true;
         await Save(page, settings);
 
         Assert.Equal("A", page.ViewModel.CalendarTitle);
+        Assert.Equal([true, false, false], DataStore.Instance.GetItems<CalendarItem>().Select(calendar => calendar.IsSelected));
         Assert.True(DataStore.Instance.GetItems<SettingsModel>()[0].SingleSelect);
-    }, Calendar("A", ThisMonth(1), WorkScheme.TwoByTwo), Calendar("B", ThisMonth(1), WorkScheme.TwoByTwo));
+    }, Calendar("A", ThisMonth(1), WorkScheme.TwoByTwo), Calendar("B", ThisMonth(1), WorkScheme.TwoByTwo),
+        Calendar("C", ThisMonth(1), WorkScheme.TwoByTwo));
 
     [Fact]
     public void A_custom_rotation_saved_is_a_choice_for_a_new_calendar() => Run(async page =>
