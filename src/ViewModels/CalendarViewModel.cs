@@ -87,8 +87,8 @@ namespace WorkCalendar.ViewModels
         }
         
         #region Variables
-        private WorkCalendar.Models.DayModel _primaryCalculateWorkDay;
-        private WorkCalendar.Models.DayModel _secondaryCalculateWorkDay;
+        private DayModel _primaryCalculateWorkDay;
+        private DayModel _secondaryCalculateWorkDay;
         
         
         private int _currentYear;
@@ -456,9 +456,7 @@ namespace WorkCalendar.ViewModels
                 {
                     if (CurrentMonth.Month == 12)
                     {
-                        // The pre-increment already changes CurrentYear, and the assignment writes
-                        // the same value back, so the year moves by exactly one.
-                        CurrentYear = ++CurrentYear;
+                        CurrentYear++;
                         CurrentMonth = new MonthModel
                         {
                             MonthName = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(1),
@@ -467,12 +465,11 @@ namespace WorkCalendar.ViewModels
                     }
                     else
                     {
-                        int val;
-                        CurrentMonth.Month = val = CurrentMonth.Month + 1;
+                        var month = ++CurrentMonth.Month;
                         CurrentMonth = new MonthModel
                         {
-                            MonthName = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(val),
-                            Month = val
+                            MonthName = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(month),
+                            Month = month
                         };
                     }
 
@@ -494,7 +491,7 @@ namespace WorkCalendar.ViewModels
                 {
                     if (CurrentMonth.Month == 1)
                     {
-                        CurrentYear = --CurrentYear;
+                        CurrentYear--;
                         CurrentMonth = new MonthModel
                         {
                             MonthName = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(12),
@@ -503,12 +500,11 @@ namespace WorkCalendar.ViewModels
                     }
                     else
                     {
-                        int val;
-                        CurrentMonth.Month = val = CurrentMonth.Month - 1;
+                        var month = --CurrentMonth.Month;
                         CurrentMonth = new MonthModel
                         {
-                            MonthName = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(val),
-                            Month = val
+                            MonthName = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(month),
+                            Month = month
                         };
                     }
 
@@ -673,8 +669,6 @@ namespace WorkCalendar.ViewModels
                             var negIfLess = (diffrenceInDays < 0) ? -1 : 1;
                             var newDT = calculateDay.ToDateTime().AddDays(negIfLess * workSchemeData.SchemeDaysCount * multiplyFactor);
                             calculateDay = new DayModel(newDT);
-                            var primaryDate = day.ToDateTime();
-                            var secondaryDate = calculateDay.ToDateTime();
                             diffrenceInDays = (day.ToDateTime() - calculateDay.ToDateTime()).Days;
                         }
 
