@@ -1,6 +1,7 @@
 using System.Linq;
 using Mopups.Pages;
 using Mopups.Services;
+using WorkCalendar.Enum;
 using WorkCalendar.Models;
 using WorkCalendar.Services;
 
@@ -151,23 +152,23 @@ public partial class CreateCalendarDialogPage : PopupPage
             switch (sheme)
             {
                 case 0:
-                    WorkSheme = 0;
+                    WorkSheme = (int)WorkScheme.ThreeByThree;
                     break;
 
                 case 1:
-                    WorkSheme = 1;
+                    WorkSheme = (int)WorkScheme.TwoByTwo;
                     break;
 
                 case 2:
-                    WorkSheme = 3;
+                    WorkSheme = (int)WorkScheme.OneByThree;
                     break;
 
                 case 3:
-                    WorkSheme = 2;
+                    WorkSheme = (int)WorkScheme.DayNight48;
                     break;
 
                 case 4:
-                    WorkSheme = 4;
+                    WorkSheme = (int)WorkScheme.Custom;
                     break;
             }
         }
@@ -177,23 +178,23 @@ public partial class CreateCalendarDialogPage : PopupPage
     {
         switch(WorkSheme)
         {
-            case 0:
+            case (int)WorkScheme.ThreeByThree:
                 threeByThree.IsChecked = true;
                 break;
 
-            case 1:
+            case (int)WorkScheme.TwoByTwo:
                 twoByTwo.IsChecked = true;
                 break;
 
-            case 2:
+            case (int)WorkScheme.DayNight48:
                 dayNight.IsChecked = true;
                 break;
 
-            case 3:
+            case (int)WorkScheme.OneByThree:
                 oneByThree.IsChecked = true;
                 break;
 
-            case 4:
+            case (int)WorkScheme.Custom:
                 custom.IsChecked = true;
                 break;
         }
