@@ -8,7 +8,7 @@ public partial class Scheduler : Grid
 {
     /// <summary>
     /// The owner type passed is CalendarCell, not Scheduler; the three properties have no default
-    /// value and no CLR wrapper here.
+    /// value.
     /// </summary>
     public static readonly BindableProperty TappedCommandProperty = BindableProperty.Create(nameof(TappedCommand),
         typeof(ICommand), typeof(CalendarCell));

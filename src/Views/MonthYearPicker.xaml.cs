@@ -82,7 +82,7 @@ public partial class MonthYearPicker : PopupPage
     void MonthsSelectionChanged(System.Object sender, Microsoft.Maui.Controls.SelectionChangedEventArgs e)
     {
         var view = e.CurrentSelection.FirstOrDefault() as SelectableItem;
-        ViewModel?.Months.ToList().ForEach(year => year.IsSelected = false);
+        ViewModel?.Months.ToList().ForEach(month => month.IsSelected = false);
         view.IsSelected = true;
     }
 }

@@ -95,7 +95,6 @@ public partial class SideMenuPage : PopupPage
         // The selection count is read from the store after the binding has already pushed the new
         // IsChecked value, so it includes this tap's change.
         var selectedCalendars = DataStore.Instance.GetItems<CalendarItem>().FindAll(i => i.IsSelected);
-        var items = DataStore.Instance.GetItems<CalendarItem>();
         var settings = DataStore.Instance.GetItems<SettingsModel>().FirstOrDefault();
 
         var view = sender as CheckBox;
